@@ -112,8 +112,10 @@ public class InTimeGameController : GameController
 
         if (currentRewardType == AdMobController.RewardType.MoreTime)
         {
-            // The extra time reopens a lost game: isGameOver is cleared and the panel is hidden.
+            // The extra time reopens a lost game: isGameOver is cleared, the last-seconds ticks
+            // start again and the panel is hidden.
             ticker += 10f;
+            audioTickerTime = 5.0f;
             renderTickerText();
             isGameOver = false;
             controlPanelController.showControlPanel(false);
