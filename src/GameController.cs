@@ -287,8 +287,6 @@ public abstract class GameController : MonoBehaviour {
             }
             pairsToWin--;
             pairShown=false;
-
-            checkLoseWin();
         }
 	}
 

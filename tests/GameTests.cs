@@ -108,7 +108,8 @@ public class GameTests
 		var matched = Do(g[2][1]);
 		Assert.Equal(8, FaceDown(matched));
 		Assert.Contains("\n26\n", matched);
-		var won = Win();
+		Assert.Single(Output(Groups.SelectMany(group => group).ToArray()).Split('\n'), line => line == "sound: win");
+		var won = Player.Screen();
 		Assert.Contains("Well Done!\nNew Highscore!!", won);
 		Assert.Contains("[Menu] (off)", won);
 		Assert.Equal(12, Dao().getScore("ClassicGame", 1));
