@@ -18,7 +18,7 @@ using Firebase.Analytics;
 		}
 
 		void Update () {
-			if(Input.GetKey (KeyCode.Escape)){
+			if(Input.GetKeyDown (KeyCode.Escape)){
 				//Android back button detected
 				ScenesHelper.Load("Levels", "game", "ClassicGame");
 			} 
@@ -65,8 +65,9 @@ using Firebase.Analytics;
 				controlPanelController.showControlPanel(false);
 			}else if(currentRewardType == AdMobController.RewardType.SeeCards){
 				Debug.Log ("currentRewardType received");
-				// Hands back a quarter of the limit as turns; with 24 max, the ticker drops by 6.
-				ticker = ticker - (int)(maxClicks * 0.25);
+				// Gives a quarter of the limit as extra turns; with 24 max, the limit grows by 6. The
+				// ticker keeps the turns taken, which is the score.
+				maxClicks = maxClicks + (int)(maxClicks * 0.25);
 				checkLoseWin();
 				renderTickerText ();
 				executeSeeCards ();

@@ -17,7 +17,7 @@ public class ComplexGameController : GameController {
 
 	// Update is called once per frame
 	void Update () {
-		if(Input.GetKey (KeyCode.Escape)){
+		if(Input.GetKeyDown (KeyCode.Escape)){
 			//Android back button detected
 			ScenesHelper.Load("Levels", "game", "ComplexGame");
 		} 
@@ -66,9 +66,9 @@ public class ComplexGameController : GameController {
 			controlPanelController.showControlPanel(false);
 		}else if(currentRewardType == AdMobController.RewardType.SeeCards){
 			Debug.Log ("currentRewardType received");
-			// Hands back a quarter of the limit as turns; with 27 max, (int)6.75 takes 6 off the
-			// ticker.
-			ticker = ticker - (int)(maxClicks * 0.25);
+			// Gives a quarter of the limit as extra turns; with 27 max, (int)6.75 adds 6 to the
+			// limit. The ticker keeps the turns taken, which is the score.
+			maxClicks = maxClicks + (int)(maxClicks * 0.25);
 			checkLoseWin();
 			renderTickerText ();
 			executeSeeCards ();

@@ -54,9 +54,10 @@ public class DeckController : MonoBehaviour {
 
 		var padding = 2;
 
-		// Spacing is subtracted twice per axis and padding on both sides, so the cell size is
-		// found from the usable inner area only.
-		var width = FitSquares (parentRectTransform.rect.width-(padding*2) - (gridTransform.spacing.x*2), parentRectTransform.rect.height-(padding*2) - (gridTransform.spacing.y*2) ,spritesBuffer.Count);
+		// Padding is subtracted on both sides. Each cell is fitted with one spacing added, which
+		// is then taken off again, so n cells fit with their n - 1 gaps.
+		var spacing = Mathf.Max (gridTransform.spacing.x, gridTransform.spacing.y);
+		var width = FitSquares (parentRectTransform.rect.width-(padding*2) + spacing, parentRectTransform.rect.height-(padding*2) + spacing ,spritesBuffer.Count) - spacing;
 		var scale = new Vector2 (width, width);
 
 

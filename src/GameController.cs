@@ -309,7 +309,7 @@ public abstract class GameController : MonoBehaviour {
 
 	/// <summary>
 	/// An interstitial is shown on every second game start, and retry uses its own separate
-	/// counter.
+	/// counter; an ad shown on retry starts the count of game starts again.
 	/// </summary>
 	public void checkShowInterstitial(){
 		showInterstitialCount++;
@@ -428,6 +428,8 @@ public abstract class GameController : MonoBehaviour {
 		retryCount++;
 		if (retryCount % 2 == 0) {
 			AdMobController.Instance.ShowInterstitial ();
+			// The retry's ad counts for the start too, so startGame does not show another.
+			showInterstitialCount = 0;
 		}
 
 		initTicker ();
@@ -461,7 +463,10 @@ public abstract class GameController : MonoBehaviour {
 	}
 
 	public void showSeeCardsButton(){
-		StartCoroutine ("FadeIn");
+		// A shown button is already fading in, so only a hidden one starts the fade.
+		if (!seeCardsButton.activeSelf) {
+			StartCoroutine ("FadeIn");
+		}
 	}
 
 

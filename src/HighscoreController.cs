@@ -48,7 +48,7 @@ public class HighscoreController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         
-		if (Input.GetKey(KeyCode.Escape)){
+		if (Input.GetKeyDown(KeyCode.Escape)){
 			ScenesHelper.Load("Menu");
 		}
 	}

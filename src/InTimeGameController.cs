@@ -27,7 +27,7 @@ public class InTimeGameController : GameController
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             ScenesHelper.Load("Levels", "game", "InTimeGame");
         }

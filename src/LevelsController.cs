@@ -43,7 +43,7 @@ public class LevelsController : MonoBehaviour {
 
 	void Update () {
 		
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			ScenesHelper.Load ("Menu");
 		}

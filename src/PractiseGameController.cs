@@ -19,7 +19,7 @@ public class PractiseGameController : GameController
     {
 
 
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             ScenesHelper.Load("Levels", "game", "PractiseGame");
         }

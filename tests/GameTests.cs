@@ -215,7 +215,8 @@ public class GameTests
 	[Fact]
 	public void RewardedVideosShowTheCardsOrGiveTurns()
 	{
-		Do("tap Classic", "tap 1");
+		Do("tap Classic", "tap 1", "wait 2");
+		Assert.Equal(1f, GameObject.FindGameObjectsWithTag("seecardsbutton")[0].GetComponent<SpriteRenderer>().color.a, 3);
 		var seen = Do("tap See Cards");
 		Assert.Equal(0, FaceDown(seen));
 		Assert.Contains("Level 1\n37\n", seen);
@@ -242,6 +243,9 @@ public class GameTests
 		Assert.DoesNotContain("ad: interstitial", Output("tap Classic", "tap 1"));
 		Assert.Single(Output("tap Menu", "tap Try Again").Split('\n'), line => line == "ad: interstitial");
 		Assert.Single(Output("tap Menu", "tap Try Again").Split('\n'), line => line == "ad: interstitial");
+		Win();
+		Do("tap Next Level");
+		Assert.Single(Output("tap Menu", "tap Try Again", "tap Menu", "tap Try Again").Split('\n'), line => line == "ad: interstitial");
 	}
 
 	[Fact]
@@ -272,6 +276,7 @@ public class GameTests
 		}
 		Do("tap Highscore");
 		Assert.StartsWith("== Menu ==", Do("back"));
+		Assert.False(Engine.quit);
 		Do("back");
 		Assert.True(Engine.quit);
 	}
