@@ -30,7 +30,6 @@ public static class Player
 		case "back":
 			Engine.Press(KeyCode.Escape);
 			Step(0);
-			Engine.Release(KeyCode.Escape);
 			break;
 		case "wait":
 			for (int i = 0; i < Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 10); i++) {

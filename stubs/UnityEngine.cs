@@ -227,8 +227,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKey(KeyCode key) => Engine.keys.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
 	}
 
 	public static class Time
@@ -302,7 +301,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The host's side: the scene table (name to builder), loading a scene, one frame of a given
-	/// length, a tap on a GameObject and a key held from the next frame.
+	/// length, a tap on a GameObject and a key press for the next frame.
 	/// </summary>
 	public static class Engine
 	{
@@ -311,7 +310,6 @@ namespace UnityEngine
 		public static bool quit;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		internal static string pending;
 		internal static bool building;
 		static readonly List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)>();
@@ -357,7 +355,7 @@ namespace UnityEngine
 					routines.Remove(r);
 				}
 			}
-			down.Clear();
+			keys.Clear();
 			if (pending != null) {
 				Load(pending);
 			}
@@ -372,14 +370,7 @@ namespace UnityEngine
 			}
 		}
 
-		// A key is held from Press to Release, and down in the first frame only.
-		public static void Press(KeyCode key)
-		{
-			keys.Add(key);
-			down.Add(key);
-		}
-
-		public static void Release(KeyCode key) => keys.Remove(key);
+		public static void Press(KeyCode key) => keys.Add(key);
 
 		internal static void Run(MonoBehaviour owner, IEnumerator routine)
 		{
