@@ -248,8 +248,8 @@ public abstract class GameController : MonoBehaviour {
         }
 	}
 
-	public void renderCliwckText(){
-        Debug.Log ("renderCliwckText");
+	public void renderClickText(){
+        Debug.Log ("renderClickText");
 
 		GameObject[] c = GameObject.FindGameObjectsWithTag ("clickcount");
 		Text ct = c[0].GetComponent<Text>();
