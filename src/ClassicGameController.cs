@@ -42,8 +42,8 @@ using Firebase.Analytics;
 		{
 			GameObject[] gameObjects = GameObject.FindGameObjectsWithTag ("ticker");
 			// Needs at least one active object tagged "ticker", or indexing [0] throws.
-			UnityEngine.UI.Text ticktackText = gameObjects[0].GetComponent<UnityEngine.UI.Text> ();
-			ticktackText.text = "" + (maxClicks - ticker);
+			UnityEngine.UI.Text tickerText = gameObjects[0].GetComponent<UnityEngine.UI.Text> ();
+			tickerText.text = "" + (maxClicks - ticker);
 		}
 
 		protected override void evaluateHighscore ()

@@ -45,8 +45,8 @@ public class ComplexGameController : GameController {
 	protected override void renderTickerText ()
 	{
 		GameObject[] gameObjects = GameObject.FindGameObjectsWithTag ("ticker");
-		UnityEngine.UI.Text ticktackText = gameObjects[0].GetComponent<UnityEngine.UI.Text> ();
-		ticktackText.text = "" + (maxClicks - ticker);
+		UnityEngine.UI.Text tickerText = gameObjects[0].GetComponent<UnityEngine.UI.Text> ();
+		tickerText.text = "" + (maxClicks - ticker);
 	}
 
 	protected override void evaluateHighscore ()

@@ -25,11 +25,11 @@ public class MenuController : MonoBehaviour {
 		}
 
 		UnityEngine.Screen.orientation = UnityEngine.ScreenOrientation.Portrait;
-		GameObject[] pauses = GameObject.FindGameObjectsWithTag ("mutebutton");
-		muteButton = pauses [0];
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag ("mutebutton");
+		muteButton = buttons [0];
 
-		pauses = GameObject.FindGameObjectsWithTag ("unmutebutton");
-		unmuteButton = pauses [0];
+		buttons = GameObject.FindGameObjectsWithTag ("unmutebutton");
+		unmuteButton = buttons [0];
 
 
 

@@ -40,8 +40,8 @@ public class PractiseGameController : GameController
 
     protected override void renderTickerText()
     {
-        GameObject[] ticker2 = GameObject.FindGameObjectsWithTag("ticker");
-        Text ct = ticker2[0].GetComponent<Text>();
+        GameObject[] tickerTexts = GameObject.FindGameObjectsWithTag("ticker");
+        Text ct = tickerTexts[0].GetComponent<Text>();
         ct.text = "" + ticker;
     }
 
