@@ -34,7 +34,7 @@ using Firebase.Analytics;
 			base.startGame (level);
 			// Allows three turns per card (two cards per pair); 4 pairs give 2*4*3 = 24. It is
 			// computed after base.startGame and read pairsToWin at that point.
-			maxClicks = Mathf.RoundToInt(2 * pairsToWin * 3);
+			maxClicks = 2 * pairsToWin * 3;
 			renderTickerText ();
 		}
 

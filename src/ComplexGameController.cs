@@ -37,7 +37,7 @@ public class ComplexGameController : GameController {
 		//specs
 		//#clicks = PAIRS_SIZE * PAIRS * 3
 
-		maxClicks = Mathf.RoundToInt(pairSize * pairsToWin * 3 );
+		maxClicks = pairSize * pairsToWin * 3;
 		
 		renderTickerText ();
 	}
@@ -105,8 +105,8 @@ public class ComplexGameController : GameController {
 
 	protected override int determinePairNumber ()
 	{
-		// Floor of 4/pairSize is 1 for sizes 3 and 4 and 0 from 5 on, so level 1 gives 1+1+1 = 3
+		// 4 / pairSize is 1 for sizes 3 and 4 and 0 from 5 on, so level 1 gives 1+1+1 = 3
 		// groups.
-		return level + 1 + (int) Mathf.Floor (4 / this.pairSize);
+		return level + 1 + 4 / pairSize;
 	}
 }

@@ -78,7 +78,7 @@ public class DeckController : MonoBehaviour {
             canvasObject.AddComponent<GraphicRaycaster>();
 
 
-            GameObject cardObject = (GameObject)Instantiate(card);
+            GameObject cardObject = Instantiate(card);
 
             int index = UnityEngine.Random.Range (0, spritesBuffer.Count);
 			Sprite sprite = spritesBuffer[index];
@@ -216,9 +216,7 @@ public class DeckController : MonoBehaviour {
 
 		// The copy lets sprites be drawn without replacement while the serialized list stays
 		// unchanged.
-		Sprite[] t = new Sprite[sprites.Count];
-		sprites.CopyTo(t);
-		List<Sprite> spriteCopy = new List<Sprite>(t);
+		List<Sprite> spriteCopy = new List<Sprite>(sprites);
 
 		for (int i = 1; i <= amount; i++) {
 

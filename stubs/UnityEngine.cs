@@ -203,7 +203,6 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static float Ceil(float f) => MathF.Ceiling(f);
 		public static float Floor(float f) => MathF.Floor(f);
 		public static float Sqrt(float f) => MathF.Sqrt(f);
